@@ -1,0 +1,16 @@
+using System;
+using System.Web;
+using System.Web.Mvc;
+
+namespace Zenrotro.Controllers
+{
+    public class ExportsController : ApplicationController
+    {
+        public ActionResult Index()
+        {
+            string language = GetCookie("Language").ToString();
+
+            return View();
+        }
+    }
+}
