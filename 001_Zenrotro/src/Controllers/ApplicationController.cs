@@ -67,7 +67,7 @@ namespace Zenrotro.Controllers
 
             Cookie.Value = valueCookie;
             Cookie.Expires = DateTime.Now.AddYears(1);
-            HttpContext.Current.Response.Cookies.Add(Cookie);
+            System.Web.HttpContext.Current.Response.Cookies.Add(Cookie);
         }
 
         public string GetCookie(string nameCookie)
