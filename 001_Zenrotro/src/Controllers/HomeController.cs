@@ -30,7 +30,7 @@ namespace Zenrotro.Controllers
 
         public ActionResult SetLanguage(string language)
         {
-            SetCultureCode(language);
+            GetCultureCodeLanguage(language);
 
             return RedirectToAction("Index");
         }
