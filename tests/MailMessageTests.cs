@@ -40,7 +40,7 @@ namespace Zenrotro.Tests
             var content = Encoding.UTF8.GetBytes("%PDF report");
             var attachments = new List<Attachments> { new Attachments { FileName = "Relatório de exportação.pdf", FileContent = new MemoryStream(content) } };
 
-            MailMessage.Send("site@zenrotro.test", "Zenrotro", "to1@zenrotro.test; to2@zenrotro.test;", "cc@zenrotro.test", ";bcc@zenrotro.test",
+            MailMessage.Send("site@zenrotro.test", "Zenrotro", "to1@zenrotro.test; to2@zenrotro.test; ", "cc@zenrotro.test", ";bcc@zenrotro.test",
                 "visitor@zenrotro.test", subject, false, true, "<p>Olá</p>", null, null, attachments);
 
             MimeMessage message = servers.Received(subject);

@@ -54,21 +54,21 @@ namespace minoNia.Web.Tools
                 var from = new MailAddress(fromAddress.ToString(), fromName.ToString());
                 mailMessage.From = from;
 
-                // Several recipients may be given in one string separated by ';'. Empty pieces
-                // such as a trailing ';' are skipped.
+                // Several recipients may be given in one string separated by ';'. Empty or blank
+                // pieces such as a trailing ';' or '; ' are skipped.
                 if (!string.IsNullOrEmpty(mailTo))
                     foreach (string address in mailTo.Split(';'))
-                        if (!string.IsNullOrEmpty(address))
+                        if (!string.IsNullOrWhiteSpace(address))
                             mailMessage.To.Add(address.Trim());
 
                 if (!string.IsNullOrEmpty(mailCc))
                     foreach (string address in mailCc.Split(';'))
-                        if (!string.IsNullOrEmpty(address))
+                        if (!string.IsNullOrWhiteSpace(address))
                             mailMessage.CC.Add(address.Trim());
 
                 if (!string.IsNullOrEmpty(mailBcc))
                     foreach (string address in mailBcc.Split(';'))
-                        if (!string.IsNullOrEmpty(address))
+                        if (!string.IsNullOrWhiteSpace(address))
                             mailMessage.Bcc.Add(address.Trim());
 
                 // Only one reply address is used. It is not split on ';' as the recipient lists
@@ -83,7 +83,7 @@ namespace minoNia.Web.Tools
                 mailMessage.Body = body;
 
                 // Null means no attachments. Each item's FileContent stream is read when the
-                // message is sent, so it must stay open until then.
+                // message is sent, so it must stay open until then; disposing the message closes it.
                 if (attachmentsList != null)
                 {
                     foreach (Attachments a in attachmentsList)
@@ -101,11 +101,15 @@ namespace minoNia.Web.Tools
                         System.Net.Mime.ContentDisposition disposition = attachment.ContentDisposition;
 
                         //Responsavel por pegar as datas dos arquivos
-                        disposition.CreationDate = File.GetCreationTime(name);
-                        // The dates are read from the local disk using the attachment name,
-                        // relative to the process working directory, not from the stream content.
-                        disposition.ModificationDate = File.GetLastWriteTime(name);
-                        disposition.ReadDate = File.GetLastAccessTime(name);
+                        if (File.Exists(name))
+                        {
+                            disposition.CreationDate = File.GetCreationTime(name);
+                            // The dates are read from the local disk using the attachment name,
+                            // relative to the process working directory, not from the stream
+                            // content, and only when a file of that name is there.
+                            disposition.ModificationDate = File.GetLastWriteTime(name);
+                            disposition.ReadDate = File.GetLastAccessTime(name);
+                        }
 
                         mailMessage.Attachments.Add(attachment);
                     }
@@ -123,6 +127,11 @@ namespace minoNia.Web.Tools
             {
                 // Only the message text of the failure is passed on to the caller.
                 throw new Exception(ex.Message);
+            }
+            finally
+            {
+                mailMessage.Dispose();
+                smtpClient.Dispose();
             }
         }
 

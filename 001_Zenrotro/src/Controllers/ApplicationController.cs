@@ -23,7 +23,7 @@ namespace Zenrotro.Controllers
 
                 if (Request.UserLanguages != null)
                 {
-                    language = Request.UserLanguages[0].ToLower().Substring(0, 2);
+                    language = Request.UserLanguages[0].ToLower().PadRight(2).Substring(0, 2);
 
                     if (language != "pt" && language != "es")
                     {

@@ -67,6 +67,8 @@ namespace Zenrotro.Controllers
             }
             catch (Exception ex)
             {
+                ViewBag.Info = null;
+
                 if (language == "pt-BR")
                 {
                     ViewData["Error"] = "Ocorreu um erro interno. Tente novamente mais tarde." +

@@ -30,7 +30,7 @@ namespace Zenrotro.Controllers
 
         public ActionResult SetLanguage(string language)
         {
-            GetCultureCodeLanguage(language);
+            GetCultureCodeLanguage(language ?? string.Empty);
 
             return RedirectToAction("Index");
         }
@@ -59,8 +59,13 @@ namespace Zenrotro.Controllers
                         ReturnRates.ReadInnerXml()));
                     client.Close();
                 }
-                catch { }
+                catch
+                {
+                    client.Abort();
+                    Response.StatusCode = 502;
+                }
             }
+            else { client.Abort(); }
 
             return contentResult;
         }
