@@ -8,13 +8,13 @@ root=$PWD
 run=$root/run
 maildir=$run/maildir
 
-dotnet build 001_Zenrotro/src/Zenrotro.csproj
+dotnet build Zenrotro/Zenrotro.csproj
 mkdir -p "$maildir"/cur "$maildir"/new "$maildir"/tmp "$run"/tmp
 
 trap 'kill $(jobs -p) 2>/dev/null; wait' EXIT
 trap 'exit 0' INT TERM
 /usr/bin/aiosmtpd -n -l 127.0.0.1:8025 -c aiosmtpd.handlers.Mailbox "$maildir" &
-(cd "$run" && exec fastcgi-mono-server4 /applications=/:"$root"/001_Zenrotro/src,/stubs:"$root"/stubs /socket=tcp:127.0.0.1:9000) &
+(cd "$run" && exec fastcgi-mono-server4 /applications=/:"$root"/Zenrotro,/stubs:"$root"/stubs /socket=tcp:127.0.0.1:9000) &
 nginx -p "$run"/ -c "$root"/host/nginx.conf &
 echo "Site: http://127.0.0.1:8080/ - mail goes into the Maildir $maildir"
 wait -n

@@ -16,7 +16,7 @@ namespace Zenrotro.Tests
     public class MailMessageTests
     {
         private readonly ServersFixture servers;
-        private readonly string xslFile = Path.Combine(ServersFixture.Root, "001_Zenrotro/src/App_Transform/Default.xsl");
+        private readonly string xslFile = Path.Combine(ServersFixture.Root, "Zenrotro/App_Transform/Default.xsl");
 
         public MailMessageTests(ServersFixture servers)
         {

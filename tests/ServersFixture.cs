@@ -34,7 +34,7 @@ namespace Zenrotro.Tests
             File.Copy(typeof(minoNia.Web.Tools.MailMessage).Assembly.Location, Path.Combine(WebForm, "bin", "minoNia.Web.Tools.dll"), true);
 
             smtp = Start("/usr/bin/aiosmtpd", "-n -l 127.0.0.1:8025 -c aiosmtpd.handlers.Mailbox " + Maildir);
-            site = Start("fastcgi-mono-server4", string.Format("/applications=/:{0}/001_Zenrotro/src,/stubs:{0}/stubs,/webform:{1} /socket=tcp:127.0.0.1:9000", Root, WebForm));
+            site = Start("fastcgi-mono-server4", string.Format("/applications=/:{0}/Zenrotro,/stubs:{0}/stubs,/webform:{1} /socket=tcp:127.0.0.1:9000", Root, WebForm));
             nginx = Start("nginx", string.Format("-p {0}/ -c {1}/host/nginx.conf", Run, Root));
             WaitForPort(8025);
             WaitForPort(9000);
@@ -92,7 +92,7 @@ namespace Zenrotro.Tests
         private static string FindRoot()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "001_Zenrotro")))
+            while (!Directory.Exists(Path.Combine(dir, "Zenrotro")))
                 dir = Path.GetDirectoryName(dir.TrimEnd('/'));
             return dir;
         }

@@ -1,1 +1,1 @@
-../../001_Zenrotro/src/App_Transform/Default.xsl
+../../Zenrotro/App_Transform/Default.xsl
