@@ -91,7 +91,7 @@ namespace minoNia.Web.Tools
          {
             // Lowercased keys become element names, so every key must be a valid XML name or
             // CreateElement throws.
-            var node = xmlDocument.CreateElement(formValues.Keys[i].ToString().ToLower());
+            var node = xmlDocument.CreateElement(formValues.Keys[i].ToLower());
             // For a key with several values this is the comma-joined text, for example "a,b".
             node.InnerText = formValues[i].ToString();
 

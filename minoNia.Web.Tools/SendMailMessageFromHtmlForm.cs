@@ -90,7 +90,7 @@ namespace minoNia.Web.Tools
                GetFormData(frmObj, result);
 
             // The match is on the exact type name, so subclasses of these controls are skipped.
-            switch (frmObj.GetType().FullName.ToString())
+            switch (frmObj.GetType().FullName)
             {
                case "System.Web.UI.WebControls.TextBox":
                   var txtObj = (TextBox) frmObj;
@@ -99,23 +99,23 @@ namespace minoNia.Web.Tools
                   // The first three characters of the ID are dropped, e.g. "txtNome" becomes
                   // "nome". IDs must be longer than three characters and form a valid XML name
                   // after that.
-                  node = result.CreateElement(txtObj.ID.Substring(3).ToString().ToLower());
-                  node.InnerText = txtObj.Text.ToString();
+                  node = result.CreateElement(txtObj.ID.Substring(3).ToLower());
+                  node.InnerText = txtObj.Text;
                   result.DocumentElement.AppendChild(node);
                   break;
                case "System.Web.UI.WebControls.DropDownList":
                   var ddlObj = (DropDownList) frmObj;
                   XmlNode nodeddl;
 
-                  nodeddl = result.CreateElement(ddlObj.ID.Substring(3).ToString().ToLower());
-                  nodeddl.InnerText = ddlObj.SelectedValue.ToString();
+                  nodeddl = result.CreateElement(ddlObj.ID.Substring(3).ToLower());
+                  nodeddl.InnerText = ddlObj.SelectedValue;
                   result.DocumentElement.AppendChild(nodeddl);
                   break;
                case "System.Web.UI.WebControls.CheckBox":
                   var chkObj = (CheckBox) frmObj;
                   XmlNode nodeChk;
 
-                  nodeChk = result.CreateElement(chkObj.ID.Substring(3).ToString().ToLower());
+                  nodeChk = result.CreateElement(chkObj.ID.Substring(3).ToLower());
                   // Check boxes and radio buttons write "True" or "False".
                   nodeChk.InnerText = chkObj.Checked.ToString();
                   result.DocumentElement.AppendChild(nodeChk);
@@ -124,7 +124,7 @@ namespace minoNia.Web.Tools
                   var rdObj = (RadioButton) frmObj;
                   XmlNode nodeRd;
 
-                  nodeRd = result.CreateElement(rdObj.ID.Substring(3).ToString().ToLower());
+                  nodeRd = result.CreateElement(rdObj.ID.Substring(3).ToLower());
                   nodeRd.InnerText = rdObj.Checked.ToString();
                   result.DocumentElement.AppendChild(nodeRd);
                   break;

@@ -14,7 +14,7 @@ namespace Zenrotro.Controllers
 
             if (!string.IsNullOrEmpty(GetCookie("Language")))
             {
-                cultureCode = GetCookie("Language").ToString();
+                cultureCode = GetCookie("Language");
             }
             else
             {
@@ -51,14 +51,14 @@ namespace Zenrotro.Controllers
         {
             if (GetCookie("Language") != null)
             {
-                ViewData["Language"] = GetCookie("Language").ToString();
+                ViewData["Language"] = GetCookie("Language");
             }
             else
             {
                 ViewData["Language"] = string.Empty;
             }
 
-            ViewData["Username"] = GetCookie("Username").ToString();
+            ViewData["Username"] = GetCookie("Username");
         }
 
         public static void SetCookie(string nameCookie, string valueCookie)
@@ -90,7 +90,7 @@ namespace Zenrotro.Controllers
 
         public string GetCurrentLanguageFormated()
         {
-            return GetCookie("Language").Replace("-", "").ToString();
+            return GetCookie("Language").Replace("-", "");
         }
     }
 }

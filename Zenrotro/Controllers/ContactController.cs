@@ -11,7 +11,7 @@ namespace Zenrotro.Controllers
     {
         public ActionResult Index()
         {
-            string language = GetCookie("Language").ToString();
+            string language = GetCookie("Language");
 
             return View();
         }
@@ -19,7 +19,7 @@ namespace Zenrotro.Controllers
         [HttpPost]
         public ActionResult Index(FormCollection formValues)
         {
-            string language = GetCookie("Language").ToString();
+            string language = GetCookie("Language");
 
             try
             {
@@ -34,12 +34,12 @@ namespace Zenrotro.Controllers
                     else { ViewBag.Info = "Data sent successfully."; }
 
                     string fromAddress = ConfigurationManager.AppSettings["FromAddress"].ToString();
-                    string fromName = Request.Form["name"].ToString();
+                    string fromName = Request.Form["name"];
                     string contactUsMailTo = ConfigurationManager.AppSettings["ContactUsMailTo"].ToString();
                     string contactUsMailCc = ConfigurationManager.AppSettings["ContactUsMailCc"].ToString();
                     string contactUsMailCco = ConfigurationManager.AppSettings["ContactUsMailCco"].ToString();
-                    string contactUsMailSubject = ConfigurationManager.AppSettings["ContactUsMailSubject"].ToString() + Request.Form["email"].ToString();
-                    string contactUsReplyTo = Request.Form["email"].ToString();
+                    string contactUsMailSubject = ConfigurationManager.AppSettings["ContactUsMailSubject"].ToString() + Request.Form["email"];
+                    string contactUsReplyTo = Request.Form["email"];
                     bool enableSsl = Convert.ToBoolean(ConfigurationManager.AppSettings["EnableSsl"]);
 
                     MailMessage.SendFromFormCollection(fromAddress, fromName, contactUsMailTo, contactUsMailCc, contactUsMailCco, contactUsReplyTo,

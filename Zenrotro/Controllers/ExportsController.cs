@@ -8,7 +8,7 @@ namespace Zenrotro.Controllers
     {
         public ActionResult Index()
         {
-            string language = GetCookie("Language").ToString();
+            string language = GetCookie("Language");
 
             return View();
         }

@@ -18,7 +18,7 @@ namespace Zenrotro.Controllers
     {
         private string GetCultureCodeLanguage(string language)
         {
-            string cultureCode = GetCookie("Language").ToString();
+            string cultureCode = GetCookie("Language");
 
             if (language.ToUpper() == "PT" || language.ToUpper() == "PT-BR") { cultureCode = "pt-BR"; }
             else if (language.ToUpper() == "EN" || language.ToUpper() == "EN-US") { cultureCode = "en-US"; }
@@ -37,7 +37,7 @@ namespace Zenrotro.Controllers
 
         public ActionResult Index()
         {
-            string language = GetCookie("Language").ToString();
+            string language = GetCookie("Language");
 
             return View();
         }
@@ -55,8 +55,7 @@ namespace Zenrotro.Controllers
                 {
                     System.Xml.XmlReader ReturnRates = client.GetRates(date, rateCurrency).CreateReader();
                     ReturnRates.MoveToContent();
-                    contentResult.Content = System.Text.Encoding.UTF8.GetString(System.Text.Encoding.UTF8.GetBytes(
-                        ReturnRates.ReadInnerXml()));
+                    contentResult.Content = ReturnRates.ReadInnerXml();
                     client.Close();
                 }
                 catch
