@@ -51,8 +51,7 @@ namespace minoNia.Web.Tools
             try
             {
                 // fromAddress and fromName must not be null.
-                var from = new MailAddress(fromAddress.ToString(), fromName.ToString());
-                mailMessage.From = from;
+                mailMessage.From = new MailAddress(fromAddress.ToString(), fromName.ToString());
 
                 // Several recipients may be given in one string separated by ';'. Empty or blank
                 // pieces such as a trailing ';' or '; ' are skipped.
@@ -366,11 +365,9 @@ namespace minoNia.Web.Tools
                 var xmlDocument = SendMailFormCollection.GetXml(xmlSavePath, saveXml, formCollection);
                 var output = SendMailFormCollection.TransformXml(xslFile, xmlDocument);
 
-                var conteudo = output.ToString();
                 // Encoding.Default is the server's ANSI code page, so characters outside it are
                 // lost in the attached file.
-                var codificacao = System.Text.Encoding.Default;
-                var contrato = codificacao.GetBytes(conteudo);
+                var contrato = System.Text.Encoding.Default.GetBytes(output.ToString());
 
                 var attach = new List<Attachments>();
                 // The fixed name ".htm" gives the attachment an HTML content type through the
