@@ -61,7 +61,7 @@ namespace Zenrotro.Controllers
                 catch
                 {
                     client.Abort();
-                    Response.StatusCode = 502;
+                    Response.StatusCode = (int)System.Net.HttpStatusCode.BadGateway;
                 }
             }
             else { client.Abort(); }
